@@ -1,0 +1,44 @@
+using UnityEngine;
+
+public class FreezingBar : MonoBehaviour
+{
+    [SerializeField] private FreezeLogic _freezing;
+    /// <summary>
+    /// Must name an integer parameter on the Animator.
+    /// </summary>
+    [SerializeField] private string _paramName = "HeatLevel";
+
+    private Animator _animator;
+    private int _level = 0;
+
+    private void Awake()
+    {
+        _animator = GetComponent<Animator>();
+    }
+
+    private void OnEnable()
+    {
+        _freezing.LevelChanged += OnLevelChanged;
+            _freezing.LevelReseted += OnReset;
+    }
+
+    private void OnDisable()
+    {
+        _freezing.LevelChanged -= OnLevelChanged;
+        _freezing.LevelReseted -= OnReset;
+    }
+
+    private void OnLevelChanged()
+    {
+        // The level is counted locally, not read from _freezing, so changes raised while this
+        // component is disabled are never counted.
+        _level++;
+        _animator.SetInteger(_paramName, _level);
+    }
+
+    private void OnReset()
+    {
+        _level = 0;
+        _animator.SetInteger(_paramName, _level);
+    }
+}
