@@ -77,8 +77,10 @@ public class FreezeLogic : MonoBehaviour
 
             if (!_sceneLoad.IsOutside || !_setCup.IsCupPicked)
             {
-                // Clearing the handle lets TryStartOrStop start a new routine later.
+                // Clearing the handle and the level lets TryStartOrStop start a new routine from 0
+                // later.
                 _routine = null;
+                ResetLevel();
                 yield break;
             }
 

@@ -88,8 +88,8 @@ public class SoundManager : MonoBehaviour
 
     private void OnMovement()
     {
-        // Adds the axes, so (1, -1) also counts as still and stops the sound.
-        if (_playerMovement.MoveVector.x + _playerMovement.MoveVector.y == 0)
+        // Only a zero vector counts as still and stops the sound.
+        if (_playerMovement.MoveVector == Vector2.zero)
         {
             _audioSource.Stop();
             return;
