@@ -90,12 +90,15 @@ namespace UnityEngine
             if (Engine.Building)
                 return;
 
+            if (value)
+            {
+                Wake();
+                return;
+            }
+
             foreach (MonoBehaviour script in Scripts)
             {
-                if (value)
-                    script.Wake();
-                else
-                    script.Sleep();
+                script.Sleep();
             }
         }
 
