@@ -25,6 +25,8 @@ public class GameHost
     public GameObject MachineButton { get; private set; }
     public string SceneName { get; private set; }
 
+    private SceneLoad _sceneLoad;
+
     /// <summary>
     /// Makes the kept objects once, registers the two scenes and loads the coffee shop.
     /// </summary>
@@ -108,11 +110,7 @@ public class GameHost
         SceneLoad sceneLoad = sceneLoadObject.AddComponent<SceneLoad>();
         Engine.SetField(sceneLoad, "_insideScene", "CoffeeShop");
         Engine.SetField(sceneLoad, "_outsideScene", "Street");
-
-        GameObject door = MakeInactive("Door", 5f, 0f);
-        door.AddComponent<DontDestroy>();
-        door.AddComponent<BoxCollider2D>();
-        SceneTrigger sceneTrigger = door.AddComponent<SceneTrigger>();
+        _sceneLoad = sceneLoad;
 
         Player = MakeInactive("Player");
         Player.tag = "Player";
@@ -155,13 +153,6 @@ public class GameHost
         Engine.SetField(FreezeBar.AddComponent<FreezingBar>(), "_freezing", freezeLogic);
         Engine.SetField(freezeLogic, "_freezeBar", FreezeBar);
 
-        GameObject fader = MakeInactive("Fader");
-        SceneTransition sceneTransition = fader.AddComponent<SceneTransition>();
-        Fade = fader.AddComponent<Image>();
-        Engine.SetField(sceneTransition, "_sceneTrigger", sceneTrigger);
-        Engine.SetField(sceneTransition, "_fadeImage", Fade);
-        Engine.SetField(sceneTransition, "_sceneLoad", sceneLoad);
-
         GameObject musicObject = MakeInactive("Music");
         musicObject.AddComponent<DontDestroy>();
         MusicController musicController = musicObject.AddComponent<MusicController>();
@@ -192,7 +183,7 @@ public class GameHost
 
         // The player comes before SoundManager, so that a Pick stops the footsteps before the
         // coffee maker asks whether the source is free.
-        GameObject[] active = { fillBarObject, dialogueObject, sceneLoadObject, door, Player, fader, musicObject, soundObject, tasksObject };
+        GameObject[] active = { fillBarObject, dialogueObject, sceneLoadObject, Player, musicObject, soundObject, tasksObject };
         foreach (GameObject gameObject in active)
         {
             gameObject.SetActive(true);
@@ -205,6 +196,7 @@ public class GameHost
     {
         SceneName = "CoffeeShop";
         Make("PlayerSpawn", 2f, 0f).tag = "PlayerSpawn";
+        MakeDoor();
 
         GameObject machine = Make("CoffeeMachine", -3f, 0f);
         machine.AddComponent<BoxCollider2D>();
@@ -217,10 +209,28 @@ public class GameHost
     {
         SceneName = "Street";
         Make("PlayerSpawn", 8f, 0f).tag = "PlayerSpawn";
+        MakeDoor();
 
         MakeCustomer(Dialogue.CharacterType.Miguel, 12f, 0f);
         MakeCustomer(Dialogue.CharacterType.Lina, 12f, 3f);
         MakeCustomer(Dialogue.CharacterType.Ded, 12f, -3f);
+    }
+
+    /// <summary>
+    /// Each scene has its own door and its own fader; the first fader is kept and the later copies
+    /// give way to it.
+    /// </summary>
+    private void MakeDoor()
+    {
+        GameObject door = Make("Door", 5f, 0f);
+        door.AddComponent<BoxCollider2D>();
+        GameObject fader = Make("Fader", 0f, 0f);
+        SceneTransition sceneTransition = fader.AddComponent<SceneTransition>();
+        Image fadeImage = fader.AddComponent<Image>();
+        Fade ??= fadeImage;
+        Engine.SetField(sceneTransition, "_sceneTrigger", door.AddComponent<SceneTrigger>());
+        Engine.SetField(sceneTransition, "_fadeImage", fadeImage);
+        Engine.SetField(sceneTransition, "_sceneLoad", _sceneLoad);
     }
 
     private static void MakeCustomer(Dialogue.CharacterType characterType, float x, float y)

@@ -30,9 +30,7 @@ public class FreezingBar : MonoBehaviour
 
     private void OnLevelChanged()
     {
-        // The level is counted locally, not read from _freezing, so changes raised while this
-        // component is disabled are never counted.
-        _level++;
+        _level = _freezing.Level;
         _animator.SetInteger(_paramName, _level);
     }
 

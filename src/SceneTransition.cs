@@ -15,11 +15,17 @@ public class SceneTransition : MonoBehaviour
 
     public static SceneTransition Instance;
 
+    private Coroutine _routine;
+
     private void Awake()
     {
-        // A copy coming from a loaded scene destroys itself, keeping the first references.
+        // A copy coming from a loaded scene hands its scene's trigger to the kept one, then destroys
+        // itself.
         if (Instance != null && Instance != this)
         {
+            Instance._sceneTrigger.TriggerWorked -= Instance.OnPlay;
+            Instance._sceneTrigger = _sceneTrigger;
+            Instance._sceneTrigger.TriggerWorked += Instance.OnPlay;
             Destroy(gameObject);
             return;
         }
@@ -54,8 +60,11 @@ public class SceneTransition : MonoBehaviour
 
     private void OnPlay()
     {
-        // No guard, so two trigger hits in a row run two fades on the same image at once.
-        StartCoroutine(FadeToSceneRoutine()); 
+        // A trigger hit while a fade runs is ignored, so only one scene load is made.
+        if (_routine == null)
+        {
+            _routine = StartCoroutine(FadeToSceneRoutine());
+        }
     }
     
     private IEnumerator FadeToSceneRoutine()
@@ -65,6 +74,7 @@ public class SceneTransition : MonoBehaviour
         // Waits one frame after loading so the new scene draws before the fade back begins.
         yield return null;
         yield return Fade(0f);
+        _routine = null;
     }
 
     /// <summary>

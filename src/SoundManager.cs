@@ -88,10 +88,13 @@ public class SoundManager : MonoBehaviour
 
     private void OnMovement()
     {
-        // Only a zero vector counts as still and stops the sound.
+        // Only a zero vector counts as still and stops the footsteps; another clip plays on.
         if (_playerMovement.MoveVector == Vector2.zero)
         {
-            _audioSource.Stop();
+            if (_audioSource.clip == _snowWalk || _audioSource.clip == _movement)
+            {
+                _audioSource.Stop();
+            }
             return;
         }
 
@@ -124,7 +127,7 @@ public class SoundManager : MonoBehaviour
     {
         if (!_audioSource.isPlaying)
         {
-            _audioSource.clip = _eatCoffe;
+            _audioSource.clip = _freeze;
             _audioSource.Play();
         }
     }
