@@ -249,9 +249,9 @@ public class GameHost
         return gameObject;
     }
 
-    private static GameObject MakeInactive(string name, float x = 0f, float y = 0f)
+    private static GameObject MakeInactive(string name)
     {
-        GameObject gameObject = Make(name, x, y);
+        GameObject gameObject = Make(name, 0f, 0f);
         gameObject.SetActive(false);
         return gameObject;
     }
