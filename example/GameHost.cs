@@ -100,7 +100,7 @@ public class GameHost
         GameObject dialogueObject = MakeInactive("Dialogue");
         dialogueObject.AddComponent<DontDestroy>();
         TypingEffect typingEffect = dialogueObject.AddComponent<TypingEffect>();
-        LockMovemenat lockMovement = dialogueObject.AddComponent<LockMovemenat>();
+        LockMovement lockMovement = dialogueObject.AddComponent<LockMovement>();
         Panel = MakeKept("DialoguePanel");
         DialogueText = Panel.AddComponent<Text>();
         Portrait = Panel.AddComponent<Image>();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Relays dialogue start and end to the player, freezing movement while lines are typed.
 /// </summary>
-public class LockMovemenat : MonoBehaviour
+public class LockMovement : MonoBehaviour
 {
     [SerializeField] private PlayerMovement _playerMovement;
 
