@@ -6,13 +6,13 @@ public class PlayerFlip : MonoBehaviour
     private PlayerMovement _playerMovement;
     private SpriteRenderer _spriteRenderer;
 
-    private bool _faceRight;
+    private bool _faceLeft;
 
     public event Action PlayerFliped;
 
     private void Awake()
     {
-        _playerMovement = GetComponent<PlayerMovement>(); ;
+        _playerMovement = GetComponent<PlayerMovement>();
         _spriteRenderer = GetComponent<SpriteRenderer>();    
     }
 
@@ -36,17 +36,16 @@ public class PlayerFlip : MonoBehaviour
     /// </summary>
     private void Flip(float vectorFace)
     {
-        // Negative x sets the flag, so "right" here means pointing to negative x on screen.
-        bool nextFaceRight = vectorFace < 0;
+        bool nextFaceLeft = vectorFace < 0;
         
         if (vectorFace == 0)
             return;
 
         // Only real changes raise PlayerFliped, not every input event.
-        if (nextFaceRight == _faceRight)
+        if (nextFaceLeft == _faceLeft)
             return;
 
-        _faceRight = nextFaceRight;
+        _faceLeft = nextFaceLeft;
 
         PlayerFliped?.Invoke();
         SpriteFlip();
@@ -54,7 +53,7 @@ public class PlayerFlip : MonoBehaviour
 
     private void SpriteFlip()
     {
-        // flipX is the inverse of the flag, so the sprite art is taken to face the other way.
-        _spriteRenderer.flipX = !_faceRight;
+        // The sprite art faces left, so it is flipped while facing right.
+        _spriteRenderer.flipX = !_faceLeft;
     }
 }
