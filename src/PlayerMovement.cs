@@ -57,7 +57,7 @@ public class PlayerMovement : MonoBehaviour
     {
         _lockMove = true;
 
-        MoveVector = new Vector2(0, 0);
+        MoveVector = Vector2.zero;
         VectorChanged?.Invoke();
     }
 
