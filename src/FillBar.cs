@@ -12,8 +12,8 @@ public class FillBar : MonoBehaviour
     [SerializeField] private Image _barImage;
     [SerializeField] private float _fillSeconds = 2f;
 
-    public event Action _BarFill;
-    public event Action _BarFilled;
+    public event Action BarFill;
+    public event Action BarFilled;
 
     private void OnEnable()
     {
@@ -34,7 +34,7 @@ public class FillBar : MonoBehaviour
     {
         _barImage.fillAmount = 0f;
         _barImage.gameObject.SetActive(true);
-        _BarFill?.Invoke();
+        BarFill?.Invoke();
 
         float t = 0f;
         while (t < _fillSeconds)
@@ -45,6 +45,6 @@ public class FillBar : MonoBehaviour
         }
 
         _barImage.gameObject.SetActive(false);
-        _BarFilled?.Invoke();
+        BarFilled?.Invoke();
     }
 }

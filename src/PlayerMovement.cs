@@ -25,14 +25,14 @@ public class PlayerMovement : MonoBehaviour
 
     private void OnEnable()
     {
-        _fillBar._BarFill += OnLock;
-        _fillBar._BarFilled += OnUnlock;
+        _fillBar.BarFill += OnLock;
+        _fillBar.BarFilled += OnUnlock;
     }
 
     private void OnDisable()
     {
-        _fillBar._BarFill -= OnLock;
-        _fillBar._BarFilled -= OnUnlock;
+        _fillBar.BarFill -= OnLock;
+        _fillBar.BarFilled -= OnUnlock;
     }
 
     private void FixedUpdate()

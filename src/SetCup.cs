@@ -21,7 +21,7 @@ public class SetCup : MonoBehaviour
 
     private void OnEnable()
     {
-        _fillBar._BarFilled += OnSet;
+        _fillBar.BarFilled += OnSet;
         // A delivered dialogue and a full freeze both drop the cup, ending the freeze timer
         // outside.
         _typingEffect.DialogueEnded += OnUnset;
@@ -30,7 +30,7 @@ public class SetCup : MonoBehaviour
 
     private void OnDisable()
     {
-        _fillBar._BarFilled -= OnSet;
+        _fillBar.BarFilled -= OnSet;
         _typingEffect.DialogueEnded -= OnUnset;
         _freezeLogic.FreezeLoaded -= OnUnset;
     }

@@ -56,7 +56,7 @@ public class SoundManager : MonoBehaviour
 
     private void OnEnable()
     {
-        _fillBar._BarFill += OnCoffeMaker;
+        _fillBar.BarFill += OnCoffeMaker;
         _playerMovement.VectorChanged += OnMovement;
         _freezeLogic.FreezeLoaded += OnCoffeeEat;
         // Both handlers run on the same freeze event; the second skips since the first is already
@@ -67,7 +67,7 @@ public class SoundManager : MonoBehaviour
 
     private void OnDisable()
     {
-        _fillBar._BarFill -= OnCoffeMaker;
+        _fillBar.BarFill -= OnCoffeMaker;
         _playerMovement.VectorChanged -= OnMovement;
         _freezeLogic.FreezeLoaded -= OnCoffeeEat;
         _freezeLogic.FreezeLoaded -= OnFreeze;
