@@ -107,10 +107,9 @@ public class GameHost
 
         GameObject sceneLoadObject = MakeInactive("SceneLoad");
         sceneLoadObject.AddComponent<DontDestroy>();
-        SceneLoad sceneLoad = sceneLoadObject.AddComponent<SceneLoad>();
-        Engine.SetField(sceneLoad, "_insideScene", "CoffeeShop");
-        Engine.SetField(sceneLoad, "_outsideScene", "Street");
-        _sceneLoad = sceneLoad;
+        _sceneLoad = sceneLoadObject.AddComponent<SceneLoad>();
+        Engine.SetField(_sceneLoad, "_insideScene", "CoffeeShop");
+        Engine.SetField(_sceneLoad, "_outsideScene", "Street");
 
         Player = MakeInactive("Player");
         Player.tag = "Player";
@@ -136,7 +135,7 @@ public class GameHost
         Engine.SetField(setCup, "_cup", Cup);
         Engine.SetField(setCup, "_fillBar", fillBar);
         Engine.SetField(setCup, "_typingEffect", typingEffect);
-        Engine.SetField(freezeLogic, "_sceneLoad", sceneLoad);
+        Engine.SetField(freezeLogic, "_sceneLoad", _sceneLoad);
         Engine.SetField(connectDialogue, "_typingEffect", typingEffect);
         Engine.SetField(connectDialogue, "_freezeLogic", freezeLogic);
         Engine.SetField(connectDialogue, "_setCup", setCup);
@@ -161,13 +160,13 @@ public class GameHost
         Music.loop = true;
         Engine.SetField(musicController, "_coffeeMusic", Music.clip);
         Engine.SetField(musicController, "_streetMusic", Clip("street music"));
-        Engine.SetField(musicController, "_sceneLoad", sceneLoad);
+        Engine.SetField(musicController, "_sceneLoad", _sceneLoad);
 
         GameObject soundObject = MakeInactive("SoundManager");
         SoundManager soundManager = soundObject.AddComponent<SoundManager>();
         Effects = soundObject.AddComponent<AudioSource>();
         Engine.SetField(soundManager, "_fillBar", fillBar);
-        Engine.SetField(soundManager, "_sceneLoad", sceneLoad);
+        Engine.SetField(soundManager, "_sceneLoad", _sceneLoad);
         Engine.SetField(soundManager, "_playerMovement", movement);
         Engine.SetField(soundManager, "_freezeLogic", freezeLogic);
         Engine.SetField(soundManager, "_coffeMaker", Clip("coffee maker"));
